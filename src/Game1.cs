@@ -182,7 +182,7 @@ namespace Head_Shot_2
         protected override void Draw(GameTime gameTime)
         {
             GraphicsDevice.Clear(Color.Black);
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             if (State == state.Load) spriteBatch.DrawString(Font, "LOADING", new Vector2(640, 360), Color.White, 0, new Vector2(Font.MeasureString("LOADING").X / 2, Font.MeasureString("0").Y / 2), 0.75f, SpriteEffects.None, 0);
             else if (State == state.Title) Title_Draw();
             else if (State == state.Highscores) Highscores_Draw();
@@ -201,7 +201,7 @@ namespace Head_Shot_2
                 spriteBatch.DrawString(Font, "LOADING", new Vector2(640, 362), Color.White, 0, new Vector2(Font.MeasureString("LOADING").X / 2, Font.MeasureString("0").Y / 2), 1, SpriteEffects.None, 0);
             }
             FadeScreen();
-            if (Fade > 0) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, (byte)Fade));
+            if (Fade > 0) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, Fade));
             spriteBatch.End();
             base.Draw(gameTime);
         }
@@ -846,6 +846,17 @@ namespace Head_Shot_2
                 spriteBatch.DrawString(Font, "BACK", new Vector2(1152 - image_control_back.Width - 5 - Font.MeasureString("BACK").X * 0.75f, 648 - image_control_back.Height / 2 + 2), Color.Black, 0, new Vector2(0, Font.MeasureString("0").Y / 2), 0.75f, SpriteEffects.None, 0);
             }
         }
+        void Highscores_Init()
+        {
+            for (int a = 0; a < Score.Length; a++)
+            {
+                // Scores show padded to six digits, as Update_Player_Score pads Player_Score.
+                Highscores_Display[a] = Score[a].Score.ToString("000000");
+                // Names are drawn right-aligned at X 540 at the columns' 0.75, made smaller where
+                // a long name would cross the left margin at X 128.
+                Highscores_Scale[a] = Math.Min(0.75f, (540 - 128) / Font_Large.MeasureString(Score[a].Name).X);
+            }
+        }
         void MIROVIA_Init()
         {
             // The carousel starts on the middle cover. With 18 covers, that is index 9.
@@ -1359,8 +1370,8 @@ namespace Head_Shot_2
                 
                 if (Level != 8 && Level != 4) spriteBatch.Draw(Stage.Image_Front, Scope.Position, null, Color.White, 0, (Scope.Position - (Stage.Position - new Vector2(1280, 720) / Scale_Factor)) * Scale_Factor, Scale, SpriteEffects.None, 0);
 
-                if (Win) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, (byte)MathHelper.Lerp(200, 0, Win_Level_Counter / Win_Level_Counter_Max)));
-                if (Scope.Shot == ShotResult.Innocent || Scope.Shot == ShotResult.Miss) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(255, 0, 0, (byte)MathHelper.Lerp(255, 0, Miss_Counter / Miss_Counter_Max)));
+                if (Win) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(0, 0, 0, (int)MathHelper.Lerp(200, 0, Win_Level_Counter / Win_Level_Counter_Max)));
+                if (Scope.Shot == ShotResult.Innocent || Scope.Shot == ShotResult.Miss) spriteBatch.Draw(image_box, new Rectangle(0, 0, 1280, 720), new Color(255, 0, 0, (int)MathHelper.Lerp(255, 0, Miss_Counter / Miss_Counter_Max)));
 
                 if (!Slow_Mo_On)
                 {
@@ -1629,7 +1640,7 @@ namespace Head_Shot_2
                                 if (Scope.Death_Counter > 1)
                                 {
                                     spriteBatch.Draw(image_killer, Scope.Position, null, Color.White, 0, (Scope.Position - (Person[a].Position - Man_Origin / Scale_Factor)) * Scale_Factor, Scale, SpriteEffects.None, 0);
-                                    spriteBatch.Draw(image_death, Scope.Position, null, Color.Lerp(Color.TransparentWhite, Color.White, Scope.Death_Counter / Scope.Death_Counter_Max), 0, (Scope.Position - (new Vector2(Person[a].Position.X, Person[a].Position.Y + (Person[0].Image.Height - image_death.Height) / Scale_Factor) -
+                                    spriteBatch.Draw(image_death, Scope.Position, null, Color.Lerp(new Color(255, 255, 255, 0), Color.White, Scope.Death_Counter / Scope.Death_Counter_Max), 0, (Scope.Position - (new Vector2(Person[a].Position.X, Person[a].Position.Y + (Person[0].Image.Height - image_death.Height) / Scale_Factor) -
                                         new Vector2(image_death.Width / 2, Person[0].Image.Height / 2) / Scale_Factor)) * Scale_Factor, Scale, SpriteEffects.None, 0);
                                     spriteBatch.Draw(image_bullethole, Scope.Position, null, Color.White, 0, (Scope.Position - (Wound_Position - new Vector2(image_bullethole.Width / 2, image_bullethole.Height / 2) / Scale_Factor)) * Scale_Factor, Scale, SpriteEffects.None, 0);
                                 }

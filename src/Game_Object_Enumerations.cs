@@ -4,5 +4,5 @@ namespace Head_Shot_2
     /// None is zero, so a default ShotResult means no result yet.
     /// </summary>
     enum ShotResult { None = 0, Miss, Innocent, Killer };
-    enum state { Load, Title, Play, Help, SDG, Splash, Highscores };
+    enum state { Load, Title, Play, Help, MIROVIA, Splash, Highscores };
 }
