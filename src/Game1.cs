@@ -694,9 +694,9 @@ namespace Head_Shot_2
                     if (!Move_Pressed)
                     {
                         Menu_Selection++;
-                        // The wrap points match the item count in Draw_Main_Menu: five items when
-                        // the game is bought, six in trial.
-                        if ((Guide.IsTrialMode && Menu_Selection == 6) || (!Guide.IsTrialMode && Menu_Selection == 5)) Menu_Selection = 0;
+                        // The wrap points match the item count in Draw_Main_Menu: six items when
+                        // the game is bought, seven in trial.
+                        if ((Guide.IsTrialMode && Menu_Selection == 7) || (!Guide.IsTrialMode && Menu_Selection == 6)) Menu_Selection = 0;
                         MySoundBank.PlayCue("move");
                         Move_Pressed = true;
                     }
@@ -708,7 +708,7 @@ namespace Head_Shot_2
                         Menu_Selection--;
                         if (Menu_Selection == -1)
                         {
-                            if (Guide.IsTrialMode) Menu_Selection = 5; else Menu_Selection = 4;
+                            if (Guide.IsTrialMode) Menu_Selection = 6; else Menu_Selection = 5;
                         }
                         MySoundBank.PlayCue("move");
                         Move_Pressed = true;
@@ -1832,9 +1832,9 @@ namespace Head_Shot_2
         void Draw_Main_Menu()
         {
             int X = 360, Spacer = 40, Y = 280;
-            // Five items when bought and six in trial. The count must match the wrap points in
+            // Six items when bought and seven in trial. The count must match the wrap points in
             // Title_Nav.
-            int Menu_Items_Number = 5;
+            int Menu_Items_Number = 6;
             if (Guide.IsTrialMode) Menu_Items_Number++;
             for (int a = 0; a < Menu_Items_Number; a++)
             {
