@@ -1,0 +1,193 @@
+using System.Collections.Concurrent;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using Head_Shot_2;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace Head_Shot_2.Tests;
+
+// Runs Game1 as Program.Main does (new Game1(), Run()) while the test plays it frame by frame
+// from its own thread: a virtual SDL game pad for the controller, the console for the Guide's
+// dialogs, and a save folder of the test's own. Every game runs on one thread, since MonoGame
+// keeps the first thread that touches it.
+sealed class Session
+{
+    public const int A = 0, B = 1, Back = 4, Start = 6, Up = 11, Down = 12, Left = 13, Right = 14;
+    public const int LeftX = 0, LeftY = 1, LeftTrigger = 4, RightTrigger = 5;
+
+    static readonly BlockingCollection<Action> GameThread = new BlockingCollection<Action>();
+
+    static Session()
+    {
+        new Thread(() => { foreach (Action work in GameThread.GetConsumingEnumerable()) work(); }) { IsBackground = true }.Start();
+    }
+
+    public Game1 Game;
+    public readonly string Saves = Directory.CreateTempSubdirectory().FullName;
+    public string SaveFile => Path.Combine(Saves, "HS2_Save", "HS2_Save.sav");
+    public bool Exited;
+    readonly SemaphoreSlim toScript = new SemaphoreSlim(0), toGame = new SemaphoreSlim(0);
+    readonly Answers answers = new Answers();
+    readonly StringWriter printed = new StringWriter();
+    IntPtr pad;
+    int padIndex;
+    Exception failure;
+
+    public static void Play(Action<Session> script, Action<Session> before = null)
+    {
+        Session s = new Session();
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", s.Saves);
+        before?.Invoke(s);
+        Console.SetIn(s.answers);
+        Console.SetOut(s.printed);
+        ManualResetEventSlim ended = new ManualResetEventSlim();
+        GameThread.Add(() =>
+        {
+            try
+            {
+                using (s.Game = new Game1())
+                {
+                    s.padIndex = SDL_JoystickAttachVirtual(1, 6, 15, 0);
+                    s.pad = SDL_JoystickOpen(s.padIndex);
+                    s.Axis(LeftTrigger, short.MinValue);
+                    s.Axis(RightTrigger, short.MinValue);
+                    s.Game.IsFixedTimeStep = false;
+                    ((GraphicsDeviceManager)s.Game.Services.GetService(typeof(IGraphicsDeviceManager))).SynchronizeWithVerticalRetrace = false;
+                    s.Game.Components.Add(new Driver(s));
+                    s.Game.Run();
+                }
+            }
+            catch (Exception e) { s.failure = e; }
+            finally
+            {
+                s.Exited = true;
+                s.toScript.Release();
+                ended.Set();
+            }
+        });
+        try
+        {
+            s.Next();
+            script(s);
+        }
+        finally
+        {
+            s.answers.End();
+            s.Exited = true;
+            s.toGame.Release();
+            ended.Wait(TimeSpan.FromSeconds(60));
+        }
+        if (s.failure != null) throw new Exception("The game failed", s.failure);
+    }
+
+    // Hands the game one frame at a time; the script runs between a frame's Update and Draw.
+    sealed class Driver : GameComponent
+    {
+        readonly Session s;
+        public Driver(Session session) : base(session.Game) { s = session; }
+        public override void Update(GameTime gameTime)
+        {
+            s.toScript.Release();
+            if (!s.toGame.Wait(TimeSpan.FromMinutes(2)) || s.Exited) Game.Exit();
+        }
+    }
+
+    public void Frames(int count)
+    {
+        for (int a = 0; a < count && !Exited; a++)
+        {
+            toGame.Release();
+            Next();
+        }
+        if (failure != null) throw new Exception("The game failed", failure);
+    }
+
+    void Next()
+    {
+        if (!toScript.Wait(TimeSpan.FromMinutes(1))) throw new TimeoutException("The game stopped answering");
+    }
+
+    public void WaitFor(Func<bool> done, int frames = 1200)
+    {
+        for (int a = 0; !done(); a++)
+        {
+            Assert.True(a < frames && !Exited, "Waited " + frames + " frames in " + State + " in vain");
+            Frames(1);
+        }
+    }
+
+    // Game state, read as the test needs it.
+    public T Get<T>(string field) => (T)Field(Game, field).GetValue(Game);
+    public void Set(string field, object value) => Field(Game, field).SetValue(Game, value);
+    public static T Of<T>(object item, string field) => (T)Field(item, field).GetValue(item);
+    static FieldInfo Field(object item, string name) => item.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new MissingFieldException(name);
+    public string State => Get<object>("State").ToString();
+    public bool Idle => Get<int>("Fade") == 0 && Get<int>("FadeTarget") == 0;
+    public bool InMenu => Idle && Get<bool>("Signed_In") && Get<bool>("DataLoaded") && Get<int>("SaveGameRequested") == 0;
+    public string Printed { get { lock (Console.Out) return printed.ToString(); } }
+
+    // The pad.
+    public void Button(int button, bool down) => SDL_JoystickSetVirtualButton(pad, button, (byte)(down ? 1 : 0));
+    public void Axis(int axis, short value) => SDL_JoystickSetVirtualAxis(pad, axis, value);
+    public void Press(int button)
+    {
+        Button(button, true);
+        Frames(1);
+        Button(button, false);
+        Frames(1);
+    }
+    public void Trigger(int axis, float amount) => Axis(axis, (short)(amount * 65535 - 32768));
+    // Moves the stick so that the scope moves by (x, y) times its speed, past the dead zone.
+    public void Stick(float x, float y)
+    {
+        Axis(LeftX, Raw(x));
+        Axis(LeftY, Raw(y));
+    }
+    static short Raw(float v) => v == 0 ? (short)0 : (short)(Math.Sign(v) * (Math.Min(Math.Abs(v), 1) * 0.76f + 0.24f) * 32767);
+    public void Unplug() => SDL_JoystickDetachVirtual(padIndex);
+
+    // The Guide's dialogs read their answers from the console.
+    public void Answer(string line) => answers.Add(line);
+
+    public void ToTitle() => WaitFor(() => State == "Title" && Idle);
+
+    public void ToMenu()
+    {
+        ToTitle();
+        Press(Start);
+        WaitFor(() => InMenu);
+    }
+
+    public void Pick(int item)
+    {
+        while (Get<int>("Menu_Selection") != item) Press(Down);
+        Press(A);
+    }
+
+    public void ToRound()
+    {
+        ToMenu();
+        Pick(0);
+        WaitFor(() => State == "Play" && Idle);
+    }
+
+    sealed class Answers : TextReader
+    {
+        readonly BlockingCollection<string> lines = new BlockingCollection<string>();
+        public void Add(string line) => lines.Add(line);
+        public void End() => lines.CompleteAdding();
+        public override string ReadLine()
+        {
+            try { return lines.Take(); }
+            catch (InvalidOperationException) { return null; }
+        }
+    }
+
+    const string Sdl = "libSDL2-2.0.so.0";
+    [DllImport(Sdl)] static extern int SDL_JoystickAttachVirtual(int type, int axes, int buttons, int hats);
+    [DllImport(Sdl)] static extern IntPtr SDL_JoystickOpen(int index);
+    [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
+    [DllImport(Sdl)] static extern int SDL_JoystickSetVirtualAxis(IntPtr joystick, int axis, short value);
+    [DllImport(Sdl)] static extern int SDL_JoystickDetachVirtual(int index);
+}
