@@ -3,6 +3,8 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using Head_Shot_2;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace Head_Shot_2.Tests;
@@ -56,7 +58,13 @@ sealed class Session
                     ((GraphicsDeviceManager)s.Game.Services.GetService(typeof(IGraphicsDeviceManager))).SynchronizeWithVerticalRetrace = false;
                     s.Game.Components.Add(new Driver(s));
                     s.Game.Run();
+                    // MonoGame deletes a GL context on the next frame of any game: delete this
+                    // game's while its window is still there, so the next game never meets it.
+                    ((GraphicsDeviceManager)s.Game.Services.GetService(typeof(IGraphicsDeviceManager))).Dispose();
+                    typeof(GraphicsDevice).GetMethod("DisposeContexts", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
                 }
+                // Disposing a game shuts OpenAL down; the next game in this process brings it up.
+                typeof(SoundEffect).GetField("_systemState", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
             }
             catch (Exception e) { s.failure = e; }
             finally
@@ -170,6 +178,33 @@ sealed class Session
         ToMenu();
         Pick(0);
         WaitFor(() => State == "Play" && Idle);
+    }
+
+    public System.Collections.IList People => Get<System.Collections.IList>("Person");
+    public Vector2 ScopeAt => Of<Vector2>(Get<object>("Scope"), "Position");
+    // Where the crosshair must be to hit a person's head at the least zoom: the hit circle lies
+    // 43 texture pixels above the sprite's centre, and people are drawn at half size.
+    public Vector2 Head(int person) => Of<Vector2>(People[person], "Position") - new Vector2(0, 21.5f);
+
+    // Steers the scope with the stick onto a point that walks with a person, and fires when it
+    // is there, once no other head stands within reach of that point.
+    public void Shoot(int person, Vector2 offset)
+    {
+        WaitFor(() =>
+        {
+            Vector2 miss = Head(person) + offset - ScopeAt;
+            bool clear = true;
+            for (int a = 0; a < People.Count; a++) clear &= a == person || Vector2.Distance(Head(a), Head(person) + offset) > 18;
+            if (miss.Length() < 1.5f && clear) return true;
+            Vector2 step = (miss + Of<Vector2>(People[person], "Direction")) / 10;
+            Stick(step.X, step.Y);
+            return false;
+        });
+        Stick(0, 0);
+        Trigger(RightTrigger, 1);
+        Frames(1);
+        Trigger(RightTrigger, 0);
+        Frames(1);
     }
 
     sealed class Answers : TextReader
