@@ -207,6 +207,18 @@ sealed class Session
         Frames(1);
     }
 
+    // Takes the scope to the top-left corner, where nobody walks, and fires.
+    public void FireAtNobody()
+    {
+        Stick(-1, -1);
+        WaitFor(() => ScopeAt == Vector2.Zero);
+        Stick(0, 0);
+        Trigger(RightTrigger, 1);
+        Frames(1);
+        Trigger(RightTrigger, 0);
+        Frames(1);
+    }
+
     sealed class Answers : TextReader
     {
         readonly BlockingCollection<string> lines = new BlockingCollection<string>();
