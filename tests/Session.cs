@@ -129,6 +129,7 @@ sealed class Session
     public T Get<T>(string field) => (T)Field(Game, field).GetValue(Game);
     public void Set(string field, object value) => Field(Game, field).SetValue(Game, value);
     public static T Of<T>(object item, string field) => (T)Field(item, field).GetValue(item);
+    public static void SetOf(object item, string field, object value) => Field(item, field).SetValue(item, value);
     static FieldInfo Field(object item, string name) => item.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new MissingFieldException(name);
     public string State => Get<object>("State").ToString();
     public bool Idle => Get<int>("Fade") == 0 && Get<int>("FadeTarget") == 0;
@@ -178,6 +179,14 @@ sealed class Session
         ToMenu();
         Pick(0);
         WaitFor(() => State == "Play" && Idle);
+    }
+
+    public void QuitRound()
+    {
+        Press(Back);
+        WaitFor(() => Get<bool>("Pause"));
+        Answer("2");
+        ToTitle();
     }
 
     public System.Collections.IList People => Get<System.Collections.IList>("Person");
