@@ -30,8 +30,7 @@ public class HighscoreTests
 
             s.Press(Session.Back);
             s.ToTitle();
-            s.Pick(0);
-            s.WaitFor(() => s.State == "Play" && s.Idle);
+            s.ToRound();
             s.FireAtNobody();
             s.Press(Session.A);
             s.ToTitle();

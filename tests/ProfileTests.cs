@@ -118,8 +118,7 @@ public class ProfileTests
         {
             s.ToMenu();
             s.Set("Level", 4);
-            s.Pick(0);
-            s.WaitFor(() => s.State == "Play" && s.Idle);
+            s.ToRound();
             Assert.Equal(5, s.Get<int>("Level"));
             s.Press(Session.A);
             Assert.False(Session.Of<bool>(s.Get<object>("Cell"), "Show"));

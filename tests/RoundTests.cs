@@ -70,8 +70,7 @@ public class RoundTests
             s.Press(Session.A);
             s.ToTitle();
 
-            s.Pick(0);
-            s.WaitFor(() => s.State == "Play" && s.Idle);
+            s.ToRound();
             s.Press(Session.A);
             s.Set("Shoot_Timer", 3f);
             s.Frames(3);
@@ -80,8 +79,7 @@ public class RoundTests
             s.Press(Session.A);
             s.ToTitle();
 
-            s.Pick(0);
-            s.WaitFor(() => s.State == "Play" && s.Idle);
+            s.ToRound();
             // Nine pixels below the head's centre is 27 of the circle's 42: accuracy about 15.
             s.Shoot(0, new Vector2(0, 9));
             Assert.False(s.Get<bool>("Slow_Mo_On"));
@@ -130,15 +128,13 @@ public class RoundTests
                 foreach ((int level, int cars) in new[] { (4, 1), (9, 2) })
                 {
                     s.Set("Level", level - 1);
-                    s.Pick(0);
-                    s.WaitFor(() => s.State == "Play" && s.Idle);
+                    s.ToRound();
                     Assert.Equal(level, s.Get<int>("Level"));
                     Assert.Equal(cars, s.Get<System.Collections.IList>("Car").Count);
                     s.QuitRound();
                 }
                 s.Set("Level", 10);
-                s.Pick(0);
-                s.WaitFor(() => s.State == "Play" && s.Idle);
+                s.ToRound();
                 Assert.Equal(1, s.Get<int>("Level"));
                 Assert.Equal(25, s.Get<float>("Max_People"));
                 Assert.Equal(Crowd(s, 25), s.People.Count);
@@ -146,8 +142,7 @@ public class RoundTests
 
                 s.Set("Level", 10);
                 s.Set("Max_People", 50f);
-                s.Pick(0);
-                s.WaitFor(() => s.State == "Play" && s.Idle);
+                s.ToRound();
                 Assert.Equal(50, s.Get<float>("Max_People"));
             }
             finally { Guide.IsTrialMode = true; }
@@ -169,9 +164,7 @@ public class RoundTests
                 Assert.Equal("Title", s.State);
 
                 Session.SetOf(s.Get<object>("Stage"), "Level", 29);
-                s.Press(Session.Up);
-                s.Pick(0);
-                s.WaitFor(() => s.State == "Play" && s.Idle);
+                s.ToRound();
                 s.Shoot(0, Vector2.Zero);
                 s.WaitFor(() => s.Get<bool>("Hardcore_Unlocked"));
                 Assert.Equal("SAVING (HARDCORE MODE ULOCKED)", s.Get<string>("Save_Text"));

@@ -133,7 +133,7 @@ sealed class Session
     static FieldInfo Field(object item, string name) => item.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) ?? throw new MissingFieldException(name);
     public string State => Get<object>("State").ToString();
     public bool Idle => Get<int>("Fade") == 0 && Get<int>("FadeTarget") == 0;
-    public bool InMenu => Idle && Get<bool>("Signed_In") && Get<bool>("DataLoaded") && Get<int>("SaveGameRequested") == 0;
+    public bool InMenu => State == "Title" && Idle && !Get<bool>("Press_Start") && Get<bool>("Signed_In") && Get<bool>("DataLoaded") && Get<int>("SaveGameRequested") == 0;
     public string Printed { get { lock (Console.Out) return printed.ToString(); } }
 
     // The pad.
@@ -176,7 +176,7 @@ sealed class Session
 
     public void ToRound()
     {
-        ToMenu();
+        if (!InMenu) ToMenu();
         Pick(0);
         WaitFor(() => State == "Play" && Idle);
     }
