@@ -169,7 +169,11 @@ sealed class Session
 
     public void Pick(int item)
     {
-        while (Get<int>("Menu_Selection") != item) Press(Down);
+        for (int a = 0; Get<int>("Menu_Selection") != item; a++)
+        {
+            Assert.True(a < 7, "Menu item " + item + " can't be reached");
+            Press(Down);
+        }
         Press(A);
     }
 
