@@ -56,18 +56,14 @@ public class MenuTests
             s.Pick(6);
             s.WaitFor(() => s.Printed.Contains("A LIVE profile is also required"));
             s.Answer("");
-            s.WaitFor(() => !Session.Of<bool>(s.Get<object>("Error"), "Show"));
-            try
-            {
-                Guide.IsTrialMode = false;
-                s.Frames(1);
-                Assert.Equal(0, s.Get<int>("Menu_Selection"));
-                s.Press(Session.Up);
-                Assert.Equal(5, s.Get<int>("Menu_Selection"));
-                s.Press(Session.Down);
-                Assert.Equal(0, s.Get<int>("Menu_Selection"));
-            }
-            finally { Guide.IsTrialMode = true; }
+            s.WaitFor(() => !s.Asking);
+            Guide.IsTrialMode = false;
+            s.Frames(1);
+            Assert.Equal(0, s.Get<int>("Menu_Selection"));
+            s.Press(Session.Up);
+            Assert.Equal(5, s.Get<int>("Menu_Selection"));
+            s.Press(Session.Down);
+            Assert.Equal(0, s.Get<int>("Menu_Selection"));
         });
     }
 }

@@ -74,7 +74,7 @@ public class ProfileTests
             Assert.False(s.Get<bool>("DataLoaded"));
             Assert.All(s.Get<score[]>("Score"), row => Assert.Equal(0, row.Score));
             s.Answer("");
-            s.WaitFor(() => !Session.Of<bool>(s.Get<object>("Error"), "Show"));
+            s.WaitFor(() => !s.Asking);
             Assert.Equal("Title", s.State);
         }, s =>
         {
@@ -96,7 +96,7 @@ public class ProfileTests
             // The Guide opened mid-round, so the round is paused behind it.
             Assert.True(s.Get<bool>("Pause"));
             s.Answer("1");
-            s.WaitFor(() => !Session.Of<bool>(s.Get<object>("Error"), "Show"));
+            s.WaitFor(() => !s.Asking);
             s.Frames(20);
             Assert.Equal("Play", s.State);
             Assert.True(s.Idle);

@@ -36,7 +36,7 @@ public class RoundTests
             Assert.False(Session.Of<bool>(cell, "Show"));
 
             s.Shoot(0, Vector2.Zero);
-            Assert.Equal("Killer", Session.Of<object>(s.Get<object>("Scope"), "Shot").ToString());
+            Assert.Equal("Killer", s.Shot);
             // An accurate shot runs the slow-motion bullet before the win.
             Assert.True(s.Get<bool>("Slow_Mo_On"));
             Assert.False(s.Get<bool>("Win"));
@@ -66,7 +66,7 @@ public class RoundTests
             s.ToRound();
             s.Shoot(1, Vector2.Zero);
             Assert.True(s.Get<bool>("Lose"));
-            Assert.Equal("Innocent", Session.Of<object>(s.Get<object>("Scope"), "Shot").ToString());
+            Assert.Equal("Innocent", s.Shot);
             s.Press(Session.A);
             s.ToTitle();
 
@@ -75,7 +75,7 @@ public class RoundTests
             s.Set("Shoot_Timer", 3f);
             s.Frames(3);
             Assert.True(s.Get<bool>("Lose"));
-            Assert.Equal("Miss", Session.Of<object>(s.Get<object>("Scope"), "Shot").ToString());
+            Assert.Equal("Miss", s.Shot);
             s.Press(Session.A);
             s.ToTitle();
 
@@ -121,31 +121,27 @@ public class RoundTests
     {
         Session.Play(s =>
         {
-            try
+            Guide.IsTrialMode = false;
+            s.ToMenu();
+            foreach ((int level, int cars) in new[] { (4, 1), (9, 2) })
             {
-                Guide.IsTrialMode = false;
-                s.ToMenu();
-                foreach ((int level, int cars) in new[] { (4, 1), (9, 2) })
-                {
-                    s.Set("Level", level - 1);
-                    s.ToRound();
-                    Assert.Equal(level, s.Get<int>("Level"));
-                    Assert.Equal(cars, s.Get<System.Collections.IList>("Car").Count);
-                    s.QuitRound();
-                }
-                s.Set("Level", 10);
+                s.Set("Level", level - 1);
                 s.ToRound();
-                Assert.Equal(1, s.Get<int>("Level"));
-                Assert.Equal(25, s.Get<float>("Max_People"));
-                Assert.Equal(Crowd(s, 25), s.People.Count);
+                Assert.Equal(level, s.Get<int>("Level"));
+                Assert.Equal(cars, s.Get<System.Collections.IList>("Car").Count);
                 s.QuitRound();
-
-                s.Set("Level", 10);
-                s.Set("Max_People", 50f);
-                s.ToRound();
-                Assert.Equal(50, s.Get<float>("Max_People"));
             }
-            finally { Guide.IsTrialMode = true; }
+            s.Set("Level", 10);
+            s.ToRound();
+            Assert.Equal(1, s.Get<int>("Level"));
+            Assert.Equal(25, s.Get<float>("Max_People"));
+            Assert.Equal(Crowd(s, 25), s.People.Count);
+            s.QuitRound();
+
+            s.Set("Level", 10);
+            s.Set("Max_People", 50f);
+            s.ToRound();
+            Assert.Equal(50, s.Get<float>("Max_People"));
         });
     }
 
@@ -154,36 +150,32 @@ public class RoundTests
     {
         Session.Play(s =>
         {
-            try
-            {
-                Guide.IsTrialMode = false;
-                s.ToMenu();
-                // Locked, Hardcore does nothing.
-                s.Pick(1);
-                s.Frames(20);
-                Assert.Equal("Title", s.State);
+            Guide.IsTrialMode = false;
+            s.ToMenu();
+            // Locked, Hardcore does nothing.
+            s.Pick(1);
+            s.Frames(20);
+            Assert.Equal("Title", s.State);
 
-                Session.SetOf(s.Get<object>("Stage"), "Level", 29);
-                s.ToRound();
-                s.Shoot(0, Vector2.Zero);
-                s.WaitFor(() => s.Get<bool>("Hardcore_Unlocked"));
-                Assert.Equal("SAVING (HARDCORE MODE ULOCKED)", s.Get<string>("Save_Text"));
-                s.WaitFor(() => s.Get<int>("SaveGameRequested") == 0);
-                Assert.True(ReadSave(s).Hardcore_Unlocked);
-                s.Press(Session.A);
-                Assert.Equal(0, s.Get<int>("SaveGameRequested"));
-                s.WaitFor(() => s.State == "Play" && s.Idle);
-                s.QuitRound();
+            Session.SetOf(s.Get<object>("Stage"), "Level", 29);
+            s.ToRound();
+            s.Shoot(0, Vector2.Zero);
+            s.WaitFor(() => s.Get<bool>("Hardcore_Unlocked"));
+            Assert.Equal("SAVING (HARDCORE MODE ULOCKED)", s.Get<string>("Save_Text"));
+            s.WaitFor(() => s.Get<int>("SaveGameRequested") == 0);
+            Assert.True(ReadSave(s).Hardcore_Unlocked);
+            s.Press(Session.A);
+            Assert.Equal(0, s.Get<int>("SaveGameRequested"));
+            s.WaitFor(() => s.State == "Play" && s.Idle);
+            s.QuitRound();
 
-                s.Pick(1);
-                s.WaitFor(() => s.State == "Play" && s.Idle);
-                Assert.Equal(30, Session.Of<int>(s.Get<object>("Stage"), "Level"));
-                Assert.Equal(35, s.Get<float>("Max_People"));
-                Assert.Equal(Crowd(s, 35), s.People.Count);
-                Assert.Equal(38000, s.Get<int>("Player_Score"));
-                Assert.Equal("038000", s.Get<string>("Show_Score"));
-            }
-            finally { Guide.IsTrialMode = true; }
+            s.Pick(1);
+            s.WaitFor(() => s.State == "Play" && s.Idle);
+            Assert.Equal(30, Session.Of<int>(s.Get<object>("Stage"), "Level"));
+            Assert.Equal(35, s.Get<float>("Max_People"));
+            Assert.Equal(Crowd(s, 35), s.People.Count);
+            Assert.Equal(38000, s.Get<int>("Player_Score"));
+            Assert.Equal("038000", s.Get<string>("Show_Score"));
         });
     }
 }

@@ -3,6 +3,7 @@ using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
@@ -81,6 +82,8 @@ sealed class Session
         finally
         {
             s.answers.End();
+            // A test may end trial mode; the next game starts in it again.
+            Guide.IsTrialMode = true;
             s.Exited = true;
             s.toGame.Release();
             ended.Wait(TimeSpan.FromSeconds(60));
@@ -133,6 +136,8 @@ sealed class Session
     public string State => Get<object>("State").ToString();
     public bool Idle => Get<int>("Fade") == 0 && Get<int>("FadeTarget") == 0;
     public bool InMenu => State == "Title" && Idle && !Get<bool>("Press_Start") && Get<bool>("Signed_In") && Get<bool>("DataLoaded") && Get<int>("SaveGameRequested") == 0;
+    public bool Asking => Of<bool>(Get<object>("Error"), "Show");
+    public string Shot => Of<object>(Get<object>("Scope"), "Shot").ToString();
     public string Printed { get { lock (Console.Out) return printed.ToString(); } }
 
     // The pad.
