@@ -64,7 +64,7 @@ public class RoundTests
         Session.Play(s =>
         {
             s.ToRound();
-            s.Shoot(1, Vector2.Zero);
+            s.Shoot(s.People.Count - 1, Vector2.Zero);
             Assert.True(s.Get<bool>("Lose"));
             Assert.Equal("Innocent", s.Shot);
             s.Press(Session.A);

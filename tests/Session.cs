@@ -204,19 +204,20 @@ sealed class Session
     public Vector2 Head(int person) => Of<Vector2>(People[person], "Position") - new Vector2(0, 21.5f);
 
     // Steers the scope with the stick onto a point that walks with a person, and fires when it
-    // is there, once no other head stands within reach of that point.
+    // is there, once no later person's head, which would win the overlap, stands within reach
+    // of that point. Two people walking abreast can take long to part.
     public void Shoot(int person, Vector2 offset)
     {
         WaitFor(() =>
         {
             Vector2 miss = Head(person) + offset - ScopeAt;
             bool clear = true;
-            for (int a = 0; a < People.Count; a++) clear &= a == person || Vector2.Distance(Head(a), Head(person) + offset) > 18;
+            for (int a = person + 1; a < People.Count; a++) clear &= Vector2.Distance(Head(a), Head(person) + offset) > 18;
             if (miss.Length() < 1.5f && clear) return true;
             Vector2 step = (miss + Of<Vector2>(People[person], "Direction")) / 10;
             Stick(step.X, step.Y);
             return false;
-        });
+        }, 6000);
         Stick(0, 0);
         Trigger(RightTrigger, 1);
         Frames(1);
