@@ -2106,10 +2106,11 @@ namespace Head_Shot_2
             if (Uses_Data && !Press_Start && State != state.Load && State != state.MIROVIA)
             {
                 // A missing profile, or a different gamertag on the same pad, drops any pending
-                // save and the loaded data, then opens sign-in. The new profile's save is loaded
-                // afterwards.
+                // save, the signed-in name and the loaded data, then opens sign-in. The new
+                // profile's save is loaded afterwards.
                 if (Gamer.SignedInGamers[(PlayerIndex)Primary_Pad] == null || (Signed_In && Gamer.SignedInGamers[(PlayerIndex)Primary_Pad].Gamertag != Primary_Player_Name))
                 {
+                    Signed_In = false;
                     SaveGameRequested = 0;
                     DataLoaded = false;
                     StorageDeviceSelected = false;

@@ -39,6 +39,9 @@ public class ProfileTests
             Game1.SaveGameData saved = ReadSave(s);
             Assert.All(saved.Score, row => Assert.Equal(("........", 0, 0), (row.Name, row.Score, row.Level)));
             Assert.False(saved.Hardcore_Unlocked);
+            // Another profile signing in on the pad takes its place and loads the save again.
+            Gamer.SignedInGamers.Pads[0] = new SignedInGamer { Gamertag = "Other" };
+            s.WaitFor(() => s.Get<string>("Primary_Player_Name") == "Other" && s.InMenu);
             s.Press(Session.Back);
             Assert.True(s.Get<bool>("Press_Start"));
         });

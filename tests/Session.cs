@@ -82,11 +82,13 @@ sealed class Session
         finally
         {
             s.answers.End();
-            // A test may end trial mode; the next game starts in it again.
-            Guide.IsTrialMode = true;
             s.Exited = true;
             s.toGame.Release();
             ended.Wait(TimeSpan.FromSeconds(60));
+            // A test may end trial mode or sign another profile in; the next game starts in
+            // trial mode with nobody signed in.
+            Guide.IsTrialMode = true;
+            Array.Clear(Gamer.SignedInGamers.Pads);
         }
         if (s.failure != null) throw new Exception("The game failed", s.failure);
     }
