@@ -1506,8 +1506,8 @@ namespace Head_Shot_2
         void Check_Hardcore()
         {
             // The unlock is saved once, the first time a round is won at Stage.Level 30. The call
-            // at the 30-frame mark repeats the check after a loss as well.
-            if (!Hardcore_Unlocked && Stage.Level == 30)
+            // at the 30-frame mark comes after a loss as well, which unlocks nothing.
+            if (!Hardcore_Unlocked && Win && Stage.Level == 30)
             {
                 Hardcore_Unlocked = true;
                 Save_Game("SAVING (HARDCORE MODE ULOCKED)");
@@ -1563,9 +1563,10 @@ namespace Head_Shot_2
                         if (Scope.Death_Counter > 1)
                         {
 
-                            // A new texture is created every frame of the shrink. Rows are copied
-                            // from the top of the source, so the sprite loses its bottom rows as
-                            // it sinks.
+                            // A new texture replaces the last one every frame of the shrink. Rows
+                            // are copied from the top of the source, so the sprite loses its
+                            // bottom rows as it sinks.
+                            if (image_death != null) image_death.Dispose();
                             image_death = new Texture2D(GraphicsDevice, Person[0].Image.Width, (int)MathHelper.Lerp(0, Person[0].Image.Height, Scope.Death_Counter / Scope.Death_Counter_Max));
                             int textureSize = image_death.Width * image_death.Height;
                             Color[] imageData = new Color[textureSize];
@@ -1575,6 +1576,7 @@ namespace Head_Shot_2
                         }
                         if (Scope.Death_Counter == 1 && Scope.Killer_Counter > 1)
                         {
+                            image_death.Dispose();
                             image_death = new Texture2D(GraphicsDevice, image_killer.Width, (int)MathHelper.Lerp(0, image_killer.Height, Scope.Killer_Counter / Scope.Killer_Counter_Max));
                             int textureSize = image_death.Width * image_death.Height;
                             Color[] imageData = new Color[textureSize];
@@ -1906,7 +1908,7 @@ namespace Head_Shot_2
                         // The message box is opened once per request, and Error.Show then keeps
                         // gameplay paused until it completes. If it cannot open, the request is
                         // dropped.
-                        Error.Result = Guide.BeginShowMessageBox(Error.Player, Error.Title, Error.Text, Error.Buttons, 0, MessageBoxIcon.Alert, null, null);
+                        Error.Result = Guide.BeginShowMessageBox(Error.Player, Error.Title, Error.Text, Error.Buttons, 0, Error.Alert, null, null);
                         Error.Requested = false;
                     }
                     catch
@@ -2052,7 +2054,7 @@ namespace Head_Shot_2
                             }
                             catch
                             {
-                                
+                                Error_Call((PlayerIndex)Primary_Pad, "SAVE FAILED", "The SAVE file could not be written to the Storage Device.", new List<string> { "Ok" }, MessageBoxIcon.Alert);
                             }
                         }
                     }
