@@ -220,11 +220,7 @@ sealed class Session
             Stick(step.X, step.Y);
             return false;
         }, 6000);
-        Stick(0, 0);
-        Trigger(RightTrigger, 1);
-        Frames(1);
-        Trigger(RightTrigger, 0);
-        Frames(1);
+        Fire();
     }
 
     // Takes the scope to the top-left corner, where nobody walks, and fires.
@@ -232,6 +228,12 @@ sealed class Session
     {
         Stick(-1, -1);
         WaitFor(() => ScopeAt == Vector2.Zero);
+        Fire();
+    }
+
+    // Lets go of the stick and pulls the right trigger once.
+    void Fire()
+    {
         Stick(0, 0);
         Trigger(RightTrigger, 1);
         Frames(1);
