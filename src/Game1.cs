@@ -604,7 +604,7 @@ namespace Head_Shot_2
             // Crowd density is people per pixel of walkway. At Max_People 20, a walkway from 286
             // to 2274 in texture space spans 994 screen pixels at scale 0.5, which gives 994 × 20
             // / 1280 = 15 extra people.
-            float Pop = Max_People / (1280);
+            float Pop = Max_People / 1280;
             for (int a = 0; a < Stage.Walkway.Count; a++)
             {
                 Total_Size += Stage.Walkway[a].Y - Stage.Walkway[a].X;
@@ -995,9 +995,9 @@ namespace Head_Shot_2
                     // During a slide, the current cover shrinks from the 0.3 centre size toward
                     // its row size and its neighbour grows to 0.3. Covers farther from the centre
                     // are drawn 0.0001 smaller per pixel of distance.
-                    if (a == MIROVIA.Image) spriteBatch.Draw(image_covers[a], new Vector2(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.25f - 0.0001f * Math.Abs(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount - 640), 0.3f, (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
-                    else if (MIROVIA.Move_Amount < 0 && a == MIROVIA.Image + 1) spriteBatch.Draw(image_covers[a], new Vector2(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
-                    else if (MIROVIA.Move_Amount > 0 && a == MIROVIA.Image - 1) spriteBatch.Draw(image_covers[a], new Vector2(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                    if (a == MIROVIA.Image) spriteBatch.Draw(image_covers[a], new Vector2(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.25f - 0.0001f * Math.Abs(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount - 640), 0.3f, (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                    else if (MIROVIA.Move_Amount < 0 && a == MIROVIA.Image + 1) spriteBatch.Draw(image_covers[a], new Vector2(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                    else if (MIROVIA.Move_Amount > 0 && a == MIROVIA.Image - 1) spriteBatch.Draw(image_covers[a], new Vector2(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
                     else spriteBatch.Draw(image_covers[a], new Vector2(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), 0.25f - 0.0001f * Math.Abs(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount - 640), SpriteEffects.None, 0);
                 }
                 else spriteBatch.Draw(image_covers[a], new Vector2(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[a].Width / 2, image_covers[a].Height / 2), 0.25f - 0.0001f * Math.Abs(640 + a * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount - 640), SpriteEffects.None, 0);
@@ -1012,7 +1012,7 @@ namespace Head_Shot_2
                 // cover is drawn even across the ends of the list.
                 if (Next_Image < 0) Next_Image = image_covers.Length - 1;
                 if (Next_Image > image_covers.Length - 1) Next_Image = 0;
-                spriteBatch.Draw(image_covers[Next_Image], new Vector2(640 + Next_Image * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[Next_Image].Width / 2, image_covers[Next_Image].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + Next_Image * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / (float)MIROVIA.Duration_Max), SpriteEffects.None, 0);
+                spriteBatch.Draw(image_covers[Next_Image], new Vector2(640 + Next_Image * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount, Y), null, Color.White, 0, new Vector2(image_covers[Next_Image].Width / 2, image_covers[Next_Image].Height / 2), MathHelper.Lerp(0.3f, 0.25f - 0.0001f * Math.Abs(640 + Next_Image * MIROVIA.Duration_Max - MIROVIA.Image * MIROVIA.Duration_Max + MIROVIA.Move_Amount - 640), (float)MIROVIA.Move_Duration / MIROVIA.Duration_Max), SpriteEffects.None, 0);
             }
             for (int a = 0; a < image_covers.Length; a++)
             {
@@ -1291,7 +1291,7 @@ namespace Head_Shot_2
                     if (Control.Buttons.B == ButtonState.Released) B_Pressed = false;
                     if (Control.Buttons.B == ButtonState.Pressed && !B_Pressed)
                     {
-                        if (Control.Buttons.B == ButtonState.Pressed && !Microsoft.Xna.Framework.GamerServices.Guide.IsVisible && Guide.IsTrialMode)
+                        if (Control.Buttons.B == ButtonState.Pressed && !Guide.IsVisible && Guide.IsTrialMode)
                         {
                             if (Gamer.SignedInGamers[(PlayerIndex)Primary_Pad] != null && Gamer.SignedInGamers[(PlayerIndex)Primary_Pad].IsSignedInToLive && Gamer.SignedInGamers[(PlayerIndex)Primary_Pad].Privileges.AllowPurchaseContent)
                             {
@@ -1436,12 +1436,12 @@ namespace Head_Shot_2
                     if (Scope.Position.Y >= 360)
                     {
                         spriteBatch.Draw(image_box, new Rectangle(128, 72, 1024, 24), Color.Black);
-                        spriteBatch.Draw(image_box, new Rectangle(130, 74, (int)MathHelper.Lerp(0, 1020, (float)Shoot_Timer / Shoot_Timer_Max), 20), Color.Lerp(Color.Red, Color.LightGreen, (float)Shoot_Timer / Shoot_Timer_Max));
+                        spriteBatch.Draw(image_box, new Rectangle(130, 74, (int)MathHelper.Lerp(0, 1020, Shoot_Timer / Shoot_Timer_Max), 20), Color.Lerp(Color.Red, Color.LightGreen, Shoot_Timer / Shoot_Timer_Max));
                     }
                     else
                     {
                         spriteBatch.Draw(image_box, new Rectangle(128, 624, 1024, 24), Color.Black);
-                        spriteBatch.Draw(image_box, new Rectangle(130, 626, (int)MathHelper.Lerp(0, 1020, (float)Shoot_Timer / Shoot_Timer_Max), 20), Color.Lerp(Color.Red, Color.LightGreen, (float)Shoot_Timer / Shoot_Timer_Max));
+                        spriteBatch.Draw(image_box, new Rectangle(130, 626, (int)MathHelper.Lerp(0, 1020, Shoot_Timer / Shoot_Timer_Max), 20), Color.Lerp(Color.Red, Color.LightGreen, Shoot_Timer / Shoot_Timer_Max));
                     }
                 }
                 if (Guide.IsTrialMode && Level == 5)
@@ -1611,12 +1611,12 @@ namespace Head_Shot_2
                     Vector2 Laser_Position2 = Man_Origin - (Scope.Position - (Person[a].Position - Man_Origin / Scale_Factor)) * Scale_Factor;
                     // The head hit area is a circle of radius 28 + 28 × 0.5 = 42, set 43 + 43 ×
                     // 0.5 = 64.5 pixels above the sprite centre and scaled for zoom.
-                    if (Vector2.Distance(Scope.Position, new Vector2(Person[a].Position.X, Person[a].Position.Y - (43 + 43 * (Scale_Min))) + Laser_Position2) < 28 + 28 * (Scale_Min))
+                    if (Vector2.Distance(Scope.Position, new Vector2(Person[a].Position.X, Person[a].Position.Y - (43 + 43 * Scale_Min)) + Laser_Position2) < 28 + 28 * Scale_Min)
                     {
-                        Laser_Position = new Vector2(Person[a].Position.X, Person[a].Position.Y - 43 * (Scale_Min));
+                        Laser_Position = new Vector2(Person[a].Position.X, Person[a].Position.Y - 43 * Scale_Min);
                         // Accuracy is 42 minus the distance from the circle centre: 42 dead
                         // centre, near 0 at the rim. Win_Init maps 0–42 to 0–1000.
-                        Accuracy = Math.Abs(Vector2.Distance(Scope.Position, new Vector2(Person[a].Position.X, Person[a].Position.Y - (43 + 43 * (Scale_Min))) + Laser_Position2) - (28 + 28 * (Scale_Min)));
+                        Accuracy = Math.Abs(Vector2.Distance(Scope.Position, new Vector2(Person[a].Position.X, Person[a].Position.Y - (43 + 43 * Scale_Min)) + Laser_Position2) - (28 + 28 * Scale_Min));
                         Wound_Position = Scope.Position;
                         Scope.Target = a;
                         // Each frame the target stays under the crosshair after the phone was
@@ -1865,7 +1865,7 @@ namespace Head_Shot_2
         {
             if (Fade < FadeTarget)
             {
-                Fade += (15);
+                Fade += 15;
                 if (Fade >= FadeTarget)
                 {
                     Fade = FadeTarget;
@@ -1883,7 +1883,7 @@ namespace Head_Shot_2
             // clamp returns Fade to 0, so the branch costs nothing.
             if (Fade >= FadeTarget)
             {
-                Fade -= (15);
+                Fade -= 15;
                 if (Fade <= FadeTarget) Fade = FadeTarget;
             }
         }

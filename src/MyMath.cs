@@ -57,11 +57,11 @@ namespace Head_Shot_2
         public static Color Color_Pastel()
         {
             // Channels from 128 to 255 keep colours light.
-            return new Color((byte)(randomize.Next(128, 256)), (byte)(randomize.Next(128, 256)), (byte)(randomize.Next(128, 256)));
+            return new Color((byte)randomize.Next(128, 256), (byte)randomize.Next(128, 256), (byte)randomize.Next(128, 256));
         }
         public static Color Color_All()
         {
-            return new Color((byte)(randomize.Next(0, 256)), (byte)(randomize.Next(0, 256)), (byte)(randomize.Next(0, 256)));
+            return new Color((byte)randomize.Next(0, 256), (byte)randomize.Next(0, 256), (byte)randomize.Next(0, 256));
         }
     }
 }
