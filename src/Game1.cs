@@ -831,9 +831,9 @@ namespace Head_Shot_2
             spriteBatch.Draw(image_stage10back, new Vector2(640, 360), null, Color.White, 0, new Vector2(image_stage10back.Width / 2, image_stage10back.Height / 2), Back_Zoom, SpriteEffects.None, 0);
             spriteBatch.Draw(image_highscores, new Vector2(640, 72), null, Color.White, 0, new Vector2(image_highscores.Width / 2, 0), 1, SpriteEffects.None, 0);
             if (Most_Accurate_Shot > 0) spriteBatch.DrawString(Font_Large, "Most Accurate Shot: " + Most_Accurate_Name + " " + (Most_Accurate_Shot / 10.0f) + "%", new Vector2(640, 157), Color.DarkBlue, 0, new Vector2(Font_Large.MeasureString("Most Accurate Shot: " + Most_Accurate_Name + " " + (Most_Accurate_Shot / 10.0f) + "%").X / 2, 0), 0.5f, SpriteEffects.None, 0);
-            spriteBatch.DrawString(Font_Large, "NAME", new Vector2(540, 213), new Color(128, 0, 0), 0, new Vector2(Font_Large.MeasureString("NAME").X, Font_Large.MeasureString("0").Y / 2), 0.6f, SpriteEffects.None, 0);
-            spriteBatch.DrawString(Font_Large, "SCORE", new Vector2(640, 213), new Color(128, 0, 0), 0, new Vector2(Font_Large.MeasureString("SCORE").X / 2, Font_Large.MeasureString("0").Y / 2), 0.6f, SpriteEffects.None, 0);
-            spriteBatch.DrawString(Font_Large, "LEVEL", new Vector2(740, 213), new Color(128, 0, 0), 0, new Vector2(0, Font_Large.MeasureString("0").Y / 2), 0.6f, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Font_Large, "NAME", new Vector2(540, 213), Color.Maroon, 0, new Vector2(Font_Large.MeasureString("NAME").X, Font_Large.MeasureString("0").Y / 2), 0.6f, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Font_Large, "SCORE", new Vector2(640, 213), Color.Maroon, 0, new Vector2(Font_Large.MeasureString("SCORE").X / 2, Font_Large.MeasureString("0").Y / 2), 0.6f, SpriteEffects.None, 0);
+            spriteBatch.DrawString(Font_Large, "LEVEL", new Vector2(740, 213), Color.Maroon, 0, new Vector2(0, Font_Large.MeasureString("0").Y / 2), 0.6f, SpriteEffects.None, 0);
             for (int a = 0; a < Score.Length; a++)
             {
                 spriteBatch.DrawString(Font_Large, Score[a].Name, new Vector2(540, a * 42 + 255), Color.Black, 0, new Vector2(Font_Large.MeasureString(Score[a].Name).X, Font_Large.MeasureString("0").Y / 2), Highscores_Scale[a], SpriteEffects.None, 0);
@@ -983,7 +983,7 @@ namespace Head_Shot_2
         {
             int Y = 300;
             int Y2 = 154;
-            spriteBatch.Draw(image_mirovia_back, Vector2.Zero, new Color(255,255,255,255));
+            spriteBatch.Draw(image_mirovia_back, Vector2.Zero, Color.White);
             spriteBatch.Draw(image_mirovia_coin, new Vector2(640, 467), null, Color.White, MathHelper.ToRadians(Coin), new Vector2(image_mirovia_coin.Width / 2, image_mirovia_coin.Height / 2), 1, SpriteEffects.None, 0);
             spriteBatch.Draw(image_mirovia_logo, new Vector2(640, 467), null, Color.White, 0, new Vector2(image_mirovia_logo.Width / 2, image_mirovia_logo.Height / 2), 1, SpriteEffects.None, 0);
             spriteBatch.Draw(image_mirovia_bar, new Vector2(640 - image_mirovia_bar.Width / 2, 72), Color.White);
