@@ -1156,26 +1156,26 @@ namespace Head_Shot_2
                                     {
                                         if (Keyboard_Result.IsCompleted)
                                         {
-                                            string a = Guide.EndShowKeyboardInput(Keyboard_Result);
-                                            if (a == null)
+                                            string Name = Guide.EndShowKeyboardInput(Keyboard_Result);
+                                            if (Name == null)
                                             {
-                                                if (Gamer.SignedInGamers[(PlayerIndex)Primary_Pad] == null) a = "Player " + Primary_Pad;
-                                                else a = Gamer.SignedInGamers[(PlayerIndex)Primary_Pad].Gamertag;
+                                                if (Gamer.SignedInGamers[(PlayerIndex)Primary_Pad] == null) Name = "Player " + Primary_Pad;
+                                                else Name = Gamer.SignedInGamers[(PlayerIndex)Primary_Pad].Gamertag;
                                             }
                                             // Names are capped at 15 characters to fit the
                                             // highscore table.
-                                            if (a.Length > 15) a = a.Remove(15, a.Length - 15);
+                                            if (Name.Length > 15) Name = Name.Remove(15, Name.Length - 15);
                                             if (Most_Accurate_Current > Most_Accurate_Shot)
                                             {
                                                 Most_Accurate_Shot = Most_Accurate_Current;
-                                                Most_Accurate_Name = a;
+                                                Most_Accurate_Name = Name;
                                             }
                                             // The lowest entry is overwritten and the table is
                                             // re-sorted from highest to lowest, so the table
                                             // always stays at 10 entries.
                                             if (Player_Score > Score[Score.Length - 1].Score)
                                             {
-                                                Score[Score.Length - 1].Name = a;
+                                                Score[Score.Length - 1].Name = Name;
                                                 Score[Score.Length - 1].Score = Player_Score;
                                                 Score[Score.Length - 1].Level = Stage.Level;
                                                 List<score> SortedList = new List<score>();
@@ -1519,9 +1519,9 @@ namespace Head_Shot_2
             // Index 0 is always the target. Hit testing, the phone picture and the death animation
             // rely on this order.
             Person.Add(new person());
-            int Level = MyMath.GetRandomInteger(0, Stage.Walkway.Count - 1);
-            Person[Person.Count - 1].Walkway = Stage.Walkway[Level];
-            Person[Person.Count - 1].Position = new Vector2(MyMath.GetRandomInteger((int)Stage.Walkway[Level].X, (int)Stage.Walkway[Level].Y), Stage.Walkway[Level].Z);
+            int Walkway_Index = MyMath.GetRandomInteger(0, Stage.Walkway.Count - 1);
+            Person[Person.Count - 1].Walkway = Stage.Walkway[Walkway_Index];
+            Person[Person.Count - 1].Position = new Vector2(MyMath.GetRandomInteger((int)Stage.Walkway[Walkway_Index].X, (int)Stage.Walkway[Walkway_Index].Y), Stage.Walkway[Walkway_Index].Z);
             int Image;
             float Speed = MyMath.Lerp(0.1f, 1.5f);
             if (MyMath.GetRandomInteger(0, 1) == 0) Person[Person.Count - 1].Direction = new Vector2(Speed, 0);
@@ -1530,9 +1530,9 @@ namespace Head_Shot_2
             for (int a = 0; a < number; a++)
             {
                 Person.Add(new person());
-                Level = MyMath.GetRandomInteger(0, Stage.Walkway.Count - 1);
-                Person[Person.Count - 1].Walkway = Stage.Walkway[Level];
-                Person[Person.Count - 1].Position = new Vector2(MyMath.GetRandomInteger((int)Stage.Walkway[Level].X, (int)Stage.Walkway[Level].Y), Stage.Walkway[Level].Z);
+                Walkway_Index = MyMath.GetRandomInteger(0, Stage.Walkway.Count - 1);
+                Person[Person.Count - 1].Walkway = Stage.Walkway[Walkway_Index];
+                Person[Person.Count - 1].Position = new Vector2(MyMath.GetRandomInteger((int)Stage.Walkway[Walkway_Index].X, (int)Stage.Walkway[Walkway_Index].Y), Stage.Walkway[Walkway_Index].Z);
                 Speed = MyMath.Lerp(0.1f, 1.5f);
                 if (MyMath.GetRandomInteger(0, 1) == 0) Person[Person.Count - 1].Direction = new Vector2(Speed, 0);
                 else Person[Person.Count - 1].Direction = new Vector2(-Speed, 0);
@@ -1918,13 +1918,13 @@ namespace Head_Shot_2
                 }
                 if (!Error.Requested && Error.Result.IsCompleted)
                 {
-                    int? a = null;
+                    int? Button = null;
                     // The quit dialog is identified by its text. Changing the string in Play_Nav
                     // means changing it here too.
                     if (Error.Text == "QUIT GAME?")
                     {
-                        a = Guide.EndShowMessageBox(Error.Result);
-                        if (a != null && a == 1)
+                        Button = Guide.EndShowMessageBox(Error.Result);
+                        if (Button != null && Button == 1)
                         {
                             FadeTo(state.Title);
                         }
