@@ -647,8 +647,8 @@ namespace Head_Shot_2
             {
 
                 // Back must be released on all four pads before Start or Back is read again.
-                // Otherwise the Back press that left the menu (line 720) would exit the game in
-                // the next frame.
+                // Otherwise the Back press that left the menu would exit the game in the next
+                // frame.
                 if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Released && GamePad.GetState(PlayerIndex.Two).Buttons.Back == ButtonState.Released &&
                     GamePad.GetState(PlayerIndex.Three).Buttons.Back == ButtonState.Released && GamePad.GetState(PlayerIndex.Four).Buttons.Back == ButtonState.Released)
                 {
@@ -799,8 +799,8 @@ namespace Head_Shot_2
             Back_Zoom += (0.5f - Back_Zoom) / 500;
             Pulse += 0.1f;
             // Pulse is used both as degrees for the scope rotation and as radians inside Math.Sin.
-            // The wrap at 360 serves only the rotation. Sin stays continuous because 360 is not a
-            // multiple of 2π, so the wrap leaves a small jump in the pulse.
+            // The wrap at 360 serves only the rotation. Sin is not continuous across it: 360 is not
+            // a multiple of 2π, so the wrap leaves a small jump in the pulse.
             if (Pulse >= 360) Pulse -= 360;
         }
         void Title_Draw()
@@ -2020,8 +2020,8 @@ namespace Head_Shot_2
                         }
                     }
 
-                    // DataLoaded is set only when a device was chosen and the container opened.
-                    // Otherwise Check_Profile retries on later frames.
+                    // DataLoaded is set unless the container failed to open. With no device chosen,
+                    // Check_Profile clears it again and retries on later frames.
                     if (StorageDeviceSelected) DataLoaded = true;
                 }
             }

@@ -6,7 +6,7 @@ namespace Head_Shot_2
     {
         public int Width = 250;
         /// <summary>
-        /// Counters run up to these caps; Drop is the scope's fall after a shot.
+        /// Counters run down from these caps; Drop is the killer image's sinking step.
         /// </summary>
         public float Death_Counter_Max = 20;
         public float Killer_Counter_Max = 120;
