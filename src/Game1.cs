@@ -1568,8 +1568,7 @@ namespace Head_Shot_2
                             // bottom rows as it sinks.
                             if (image_death != null) image_death.Dispose();
                             image_death = new Texture2D(GraphicsDevice, Person[0].Image.Width, (int)MathHelper.Lerp(0, Person[0].Image.Height, Scope.Death_Counter / Scope.Death_Counter_Max));
-                            int textureSize = image_death.Width * image_death.Height;
-                            Color[] imageData = new Color[textureSize];
+                            Color[] imageData = new Color[image_death.Width * image_death.Height];
                             Person[0].Image.GetData(0, new Rectangle(0, 0, image_death.Width, image_death.Height), imageData, 0, imageData.Length);
                             image_death.SetData(imageData);
                             Scope.Death_Counter--;
@@ -1578,8 +1577,7 @@ namespace Head_Shot_2
                         {
                             image_death.Dispose();
                             image_death = new Texture2D(GraphicsDevice, image_killer.Width, (int)MathHelper.Lerp(0, image_killer.Height, Scope.Killer_Counter / Scope.Killer_Counter_Max));
-                            int textureSize = image_death.Width * image_death.Height;
-                            Color[] imageData = new Color[textureSize];
+                            Color[] imageData = new Color[image_death.Width * image_death.Height];
                             image_killer.GetData(0, new Rectangle(0, 0, image_death.Width, image_death.Height), imageData, 0, imageData.Length);
                             image_death.SetData(imageData);
                             Scope.Killer_Counter -= Scope.Drop;
