@@ -6,8 +6,6 @@ namespace Head_Shot_2.Tests;
 
 public class HighscoreTests
 {
-    static (string, int, int) Row(score row) => (row.Name, row.Score, row.Level);
-
     [Fact]
     public void A_lost_round_that_beats_the_table_takes_a_name_sorts_it_in_and_saves_else_returns_to_the_title()
     {

@@ -25,6 +25,8 @@ public class ProfileTests
         return data;
     }
 
+    internal static (string, int, int) Row(score row) => (row.Name, row.Score, row.Level);
+
     [Fact]
     public void Start_signs_a_profile_in_and_saves_blank_scores_then_Back_returns_to_press_start()
     {
@@ -37,7 +39,7 @@ public class ProfileTests
             Assert.Equal(0, s.Get<int>("Primary_Pad"));
             Assert.Equal(Environment.UserName, Gamer.SignedInGamers[PlayerIndex.One].Gamertag);
             Game1.SaveGameData saved = ReadSave(s);
-            Assert.All(saved.Score, row => Assert.Equal(("........", 0, 0), (row.Name, row.Score, row.Level)));
+            Assert.All(saved.Score, row => Assert.Equal(("........", 0, 0), Row(row)));
             Assert.False(saved.Hardcore_Unlocked);
             // Another profile signing in on the pad takes its place and loads the save again.
             Gamer.SignedInGamers.Pads[0] = new SignedInGamer { Gamertag = "Other" };
@@ -58,7 +60,7 @@ public class ProfileTests
         {
             s.ToMenu();
             score[] table = s.Get<score[]>("Score");
-            Assert.Equal(data.Score.Select(row => (row.Name, row.Score, row.Level)), table.Select(row => (row.Name, row.Score, row.Level)));
+            Assert.Equal(data.Score.Select(Row), table.Select(Row));
             Assert.True(s.Get<bool>("Hardcore_Unlocked"));
             Assert.Equal(950, s.Get<int>("Most_Accurate_Shot"));
             Assert.Equal("009000", s.Get<string[]>("Highscores_Display")[0]);
