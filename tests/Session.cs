@@ -55,12 +55,13 @@ sealed class Session
                     s.Axis(LeftTrigger, short.MinValue);
                     s.Axis(RightTrigger, short.MinValue);
                     s.Game.IsFixedTimeStep = false;
-                    ((GraphicsDeviceManager)s.Game.Services.GetService(typeof(IGraphicsDeviceManager))).SynchronizeWithVerticalRetrace = false;
+                    GraphicsDeviceManager graphics = (GraphicsDeviceManager)s.Game.Services.GetService(typeof(IGraphicsDeviceManager));
+                    graphics.SynchronizeWithVerticalRetrace = false;
                     s.Game.Components.Add(new Driver(s));
                     s.Game.Run();
                     // MonoGame deletes a GL context on the next frame of any game: delete this
                     // game's while its window is still there, so the next game never meets it.
-                    ((GraphicsDeviceManager)s.Game.Services.GetService(typeof(IGraphicsDeviceManager))).Dispose();
+                    graphics.Dispose();
                     typeof(GraphicsDevice).GetMethod("DisposeContexts", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
                 }
                 // Disposing a game shuts OpenAL down; the next game in this process brings it up.
